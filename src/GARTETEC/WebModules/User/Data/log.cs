@@ -39,10 +39,10 @@ namespace GARTETEC.WebModules.User.Data
 			SqlParameter[] parameters = new SqlParameter [6];
 			
 			// Parameter names must match sp_User_CreateLog; NText is the legacy large-text type,
-			// so the size given here has no length effect.
+			// given no size: a size would cut the summary sent to that many characters.
 			parameters[0] = new SqlParameter("@UserID", SqlDbType.Int, 4);	
 			parameters[1] = new SqlParameter("@AddTime", SqlDbType.DateTime, 8);	
-			parameters[2] = new SqlParameter("@LogSummary", SqlDbType.NText, 16);	
+			parameters[2] = new SqlParameter("@LogSummary", SqlDbType.NText);	
 			parameters[3] = new SqlParameter("@StatusID", SqlDbType.Int, 4);	
 			parameters[4] = new SqlParameter("@NavNum", SqlDbType.Int, 4);	
 			
@@ -117,7 +117,7 @@ namespace GARTETEC.WebModules.User.Data
 			// here.
 			parameters[0] = new SqlParameter("@LogID", SqlDbType.Int, 4);
 			parameters[1] = new SqlParameter("@ModifyTime", SqlDbType.DateTime, 8);
-			parameters[2] = new SqlParameter("@LogSummary", SqlDbType.NText, 16);
+			parameters[2] = new SqlParameter("@LogSummary", SqlDbType.NText);
 			parameters[3] = new SqlParameter("@NavNum", SqlDbType.Int, 4);
 			parameters[4] = new SqlParameter("@StatusID", SqlDbType.Int, 4);
 

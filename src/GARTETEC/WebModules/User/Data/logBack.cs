@@ -42,7 +42,7 @@ namespace GARTETEC.WebModules.User.Data
 			parameters[0] = new SqlParameter("@UserID", SqlDbType.Int, 4);	
 			parameters[1] = new SqlParameter("@AddTime", SqlDbType.DateTime, 8);	
 			parameters[2] = new SqlParameter("@LogID", SqlDbType.Int, 4);	
-			parameters[3] = new SqlParameter("@LogBackSummary", SqlDbType.NText, 16);	
+			parameters[3] = new SqlParameter("@LogBackSummary", SqlDbType.NText);	
 			parameters[4] = new SqlParameter("@StatusID", SqlDbType.Int, 4);	
 			parameters[5] = new SqlParameter("@NavNum", SqlDbType.Int, 4);	
 			
