@@ -157,7 +157,7 @@ def answer(kind, data):
 class Handler(socketserver.BaseRequestHandler):
     def handle(self):
         while True:
-            kind, data, status = None, b'', 0
+            data, status = b'', 0
             while not status & 1:
                 header = self.read(8)
                 if not header: return
@@ -185,5 +185,6 @@ if __name__ == '__main__':
     server = socketserver.ThreadingTCPServer(('127.0.0.1', 1433), Handler)
     if len(sys.argv) < 2:
         server.serve_forever()
-    threading.Thread(target=server.serve_forever, daemon=True).start()
-    sys.exit(subprocess.call(sys.argv[1:]))
+    else:
+        threading.Thread(target=server.serve_forever, daemon=True).start()
+        sys.exit(subprocess.call(sys.argv[1:]))
