@@ -70,12 +70,13 @@ namespace BackEnd.Tests
             Assert.True(reader.Read());
             Assert.Equal("p2", reader.GetString(0));
             reader.Close();
-            Assert.Null(FPara.SqlReader("SELECT * FROM no_such_table", FPara.connStr));
+            Assert.Contains("no_such_table", Assert.Throws<SqlException>(() => FPara.SqlReader("SELECT * FROM no_such_table", FPara.connStr)).Message);
         }
 
         [Fact]
         public void SqlTableAndRScalar()
         {
+            Assert.Equal("", FPara.RScalar("SELECT userNo FROM [dbo].[tb_user] WHERE workerNum = 'w9'"));
             Assert.Equal(2, FPara.SqlTable("SELECT * FROM [dbo].[tb_user]", FPara.connStr).Rows.Count);
             Assert.Equal("u1", FPara.RScalar("SELECT userNo FROM [dbo].[tb_user] WHERE workerNum = 'w 1'"));
         }

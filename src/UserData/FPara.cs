@@ -36,7 +36,7 @@ namespace UserData
             catch (Exception e)
             {
                 if (e != null)
-                    s = null;
+                    throw;
             }
 
             return s;
@@ -46,7 +46,7 @@ namespace UserData
         {
             DataSet ds = new DataSet();
 
-            ds = Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteDataset(connStr, CommandType.Text, sql);
+            ds = Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteDataset(connstr, CommandType.Text, sql);
 
             return ds.Tables[0];
 
@@ -55,7 +55,7 @@ namespace UserData
         public static string RScalar(string Cmd)
         {
             //直接用ExcuteScalar()执行
-            string strret = Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteScalar(connStr, CommandType.Text, Cmd).ToString().Trim();
+            string strret = Convert.ToString(Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteScalar(connStr, CommandType.Text, Cmd)).Trim();
 
             return strret;
         }

@@ -259,16 +259,21 @@ namespace GARTETEC.WebModules.User.Data
 			// open until the loop ends.
 			reader = (SqlDataReader)RunProcedure("sp_User_GetLogBacksByLog",parameters);
 
-			while(reader.Read())
+			try
 			{
-				// Only the first column is read, as a string; a DBNull value there makes GetString
-				// throw.
-				_LogBacks.Add(reader.GetString(0));
+				while(reader.Read())
+				{
+					// Only the first column is read, as a string; a DBNull value there makes GetString
+					// throw.
+					_LogBacks.Add(reader.GetString(0));
+				}
 			}
-
-			// Closing the connection here ends the reader as well; if Read or GetString throws,
-			// this line is skipped.
-			Connection.Close();
+			finally
+			{
+				// Closing the connection here ends the reader as well, also when Read or GetString
+				// throws.
+				Connection.Close();
+			}
 			
 			return _LogBacks;
 		}
