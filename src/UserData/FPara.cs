@@ -44,9 +44,7 @@ namespace UserData
         }
         public static DataTable SqlTable(string sql, SqlConnection connstr)
         {
-            DataSet ds = new DataSet();
-
-            ds = Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteDataset(connstr, CommandType.Text, sql);
+            DataSet ds = Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteDataset(connstr, CommandType.Text, sql);
 
             return ds.Tables[0];
 
@@ -55,9 +53,7 @@ namespace UserData
         public static string RScalar(string Cmd)
         {
             //直接用ExcuteScalar()执行
-            string strret = Convert.ToString(Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteScalar(connStr, CommandType.Text, Cmd)).Trim();
-
-            return strret;
+            return Convert.ToString(Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteScalar(connStr, CommandType.Text, Cmd)).Trim();
         }
 
         public static string SqlCmd(string sql, SqlConnection connstr)//插入 删除 用的方法
