@@ -24,22 +24,12 @@ namespace UserData
 
         public static SqlDataReader SqlReader(string sql, SqlConnection connstr)//查询操作用的方法
         {
-            SqlDataReader s = null;
             SqlCommand c = new SqlCommand(sql, connstr);
 
             if (c.Connection.State.ToString() == "Closed")
                 c.Connection.Open();
-            try
-            {
-                s = c.ExecuteReader();
-            }
-            catch (Exception e)
-            {
-                if (e != null)
-                    throw;
-            }
 
-            return s;
+            return c.ExecuteReader();
 
         }
         public static DataTable SqlTable(string sql, SqlConnection connstr)
